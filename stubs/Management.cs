@@ -91,7 +91,7 @@ namespace System.Management
             if (wmiClass == "Win32_Processor")
             {
                 Dictionary<string, string> cpu = File.ReadLines("/proc/cpuinfo").TakeWhile(l => l.Length > 0).Where(l => l.Contains(':'))
-                    .Select(l => l.Split(':')).ToDictionary(f => f[0].Trim(), f => f[1].Trim());
+                    .Select(l => l.Split(new[] { ':' }, 2)).ToDictionary(f => f[0].Trim(), f => f[1].Trim());
                 string[] fields = cpu.ContainsKey("cpu family") ? new[] { "cpu family", "model", "stepping" } : new[] { "CPU implementer", "CPU part", "CPU revision" };
                 found.Add(new ManagementObject(wmiClass).Add("ProcessorId", string.Concat(fields.Select(f => Number(cpu[f]).ToString("X4")))));
             }

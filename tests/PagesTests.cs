@@ -52,7 +52,7 @@ public class PagesTests
     }
 
     [Fact]
-    public async Task AspxFolderAndLogoutRedirectToLogin()
+    public async Task AspxFolderAndLogoutLeadToLoginAndTestServiceOpens()
     {
         Assert.EndsWith("/aspx/Login.aspx", (await site.Get("/aspx/")).Location);
         Assert.EndsWith("/aspx/Login.aspx", (await site.Get("/aspx/Logout.aspx")).Location);

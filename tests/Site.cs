@@ -22,11 +22,13 @@ public sealed class Site : IDisposable
         ProcessStartInfo start = new ProcessStartInfo("bash", Path.Combine(Root, "start.sh"));
         start.Environment["PORT"] = Port.ToString();
         server = Process.Start(start)!;
-        for (DateTime end = DateTime.Now.AddMinutes(3); ; Thread.Sleep(1000))
+        for (DateTime end = DateTime.Now.AddMinutes(3); !server.HasExited && DateTime.Now < end; Thread.Sleep(1000))
         {
             try { if (Get("/default.aspx").Result.Status == HttpStatusCode.OK) return; }
-            catch (Exception) when (DateTime.Now < end && !server.HasExited) { }
+            catch (Exception) { }
         }
+        Dispose();
+        throw new InvalidOperationException("The site did not start");
     }
 
     private static string FindRoot(string dir) => File.Exists(Path.Combine(dir, "start.sh")) ? dir : FindRoot(Path.GetDirectoryName(dir.TrimEnd('/'))!);
