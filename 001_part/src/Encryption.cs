@@ -22,11 +22,11 @@ public static class Encryption
     }
 
     /// <summary>
-    /// The activation key of pid on this machine.
+    /// The activation key of pid on the machine of that serial number.
     /// </summary>
-    private static string ActivationKey(string pid)
+    private static string ActivationKey(string pid, string serial)
     {
-        byte[] hash = new HMACSHA256(Encoding.UTF8.GetBytes(Key)).ComputeHash(Encoding.UTF8.GetBytes(pid + "|" + Serial_No));
+        byte[] hash = new HMACSHA256(Encoding.UTF8.GetBytes(Key)).ComputeHash(Encoding.UTF8.GetBytes(pid + "|" + serial));
         return BitConverter.ToString(hash).Replace("-", string.Empty);
     }
 
@@ -92,9 +92,10 @@ public static class Encryption
     /// </summary>
     public static bool WriteCPU(string pid, string key)
     {
-        if (!key.Equals(ActivationKey(pid))) return false;
+        string serial = Serial_No;
+        if (!key.Equals(ActivationKey(pid, serial))) return false;
         ResourceData.DeleteDataString("CPU");
-        ResourceData.WriteDataString("CPU|" + pid + "|" + Serial_No + "|" + key + "|");
+        ResourceData.WriteDataString("CPU|" + pid + "|" + serial + "|" + key + "|");
         return true;
     }
 
@@ -104,10 +105,11 @@ public static class Encryption
     public static bool CheckCPU()
     {
         string[] arrData = ResourceData.ReadDataString(string.Empty);
+        string serial = Serial_No;
         for (int i = 0; arrData[i] != null; i++)
         {
             string[] cpu = arrData[i].Split('|');
-            if (cpu.Length > 3 && cpu[0].Equals("CPU") && cpu[2].Equals(Serial_No) && cpu[3].Equals(ActivationKey(cpu[1])))
+            if (cpu.Length > 3 && cpu[0].Equals("CPU") && cpu[2].Equals(serial) && cpu[3].Equals(ActivationKey(cpu[1], serial)))
                 return true;
         }
         return false;
