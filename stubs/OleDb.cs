@@ -20,6 +20,8 @@ namespace System.Data.OleDb
         public OleDbConnection(string connectionString)
         {
             DbConnectionStringBuilder builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
+            if (!builder.TryGetValue("Provider", out object provider) || provider.ToString().Length == 0)
+                throw new ArgumentException("No OLE DB provider in the connection string");
             source = builder["Data Source"].ToString().Replace('\\', Path.DirectorySeparatorChar);
         }
 

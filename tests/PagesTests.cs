@@ -48,7 +48,8 @@ public class PagesTests
         string form = (await site.Get("/")).Body;
         Assert.Matches("This Week[\\s\\S]*This Month[\\s\\S]*Last Month", form);
         var login = await site.Post("/default.aspx", ("txtUserID", "ann"), ("txtUserPW", "secret"), ("hidUserFP", "fp1"), ("btnLogin", "Login"));
-        Assert.StartsWith("ann|secret|fp1|", login.Body);
+        Assert.StartsWith("ann|fp1|", login.Body);
+        Assert.DoesNotContain("secret", login.Body);
     }
 
     [Fact]
@@ -90,13 +91,18 @@ public class PagesTests
         string folder = Folder(true, "B001,Ann Lee", "*B002,Gone", "B003,Bo Tan");
         await Configure(folder);
         string body = (await site.Post("/aspx/Login.aspx", ("txtUserID", "ann"), ("txtUserPW", "secret"), ("btnLogin", "Login"))).Body;
-        Assert.Matches("^Login: ann\\|secret\\|<br>[A-Za-z0-9+/=]+<br>Hello World !<br>VFPOLEDB.1\\|" + Regex.Escape(folder) + "\\\\\\|<br>B001,Ann Lee<Br>B003,Bo Tan<Br>", body);
+        Assert.Matches("^Login: ann\\|<br>[A-Za-z0-9+/=]+<br>Hello World !<br>VFPOLEDB.1\\|" + Regex.Escape(folder) + "\\\\\\|<br>B001,Ann Lee<Br>B003,Bo Tan<Br>", body);
         Assert.DoesNotContain("Gone", body);
+        Assert.DoesNotContain("secret", body);
 
         await Configure(Folder(true));
         var noTable = await site.Post("/aspx/Login.aspx", ("txtUserID", "ann"), ("btnLogin", "Login"));
         Assert.Equal(HttpStatusCode.OK, noTable.Status);
         Assert.Contains("Hello World !", noTable.Body);
+
+        // A Data.Config that holds no VFP entry leaves the provider empty.
+        File.WriteAllText(Site.DataConfig, "connectionStrings\n");
+        Assert.Equal(HttpStatusCode.OK, (await site.Post("/aspx/Login.aspx", ("txtUserID", "ann"), ("btnLogin", "Login"))).Status);
     }
 
     [Fact]

@@ -70,7 +70,7 @@ public class Login : System.Web.UI.Page, IRequiresSessionState
     
     protected void btnLogin_Click(object sender, EventArgs e)
     {
-        Response.Write("Login: " + HttpUtility.HtmlEncode(txtUserID.Text) + "|" + HttpUtility.HtmlEncode(txtUserPW.Text) + "|<br>");
+        Response.Write("Login: " + HttpUtility.HtmlEncode(txtUserID.Text) + "|<br>");
         
         string str1 = Encryption.Encrypt("Hello World !");
         string str2 = Encryption.Decrypt(str1, "DECRYPTION_KEY_PLACEHOLDER");
@@ -132,12 +132,19 @@ public class Login : System.Web.UI.Page, IRequiresSessionState
 
             foreach (DataRow drBadgeNo in dsBadge.Tables["badge"].Rows)
                 Response.Write(HttpUtility.HtmlEncode(drBadgeNo["BadgeNo"].ToString()) + "," + HttpUtility.HtmlEncode(drBadgeNo["BadgeName"].ToString()) + "<Br>");
-
+        }
+        catch (OleDbException ex)
+        {
+            Response.Write(HttpUtility.HtmlEncode(ex.Message) + "<br>");
+        }
+        catch (ArgumentException ex)
+        {
+            Response.Write(HttpUtility.HtmlEncode(ex.Message) + "<br>");
+        }
+        finally
+        {
             // Close Connection
             if (cn != null) { cn.Close(); }
-        }
-        catch (OleDbException)
-        {
         }
     }
 

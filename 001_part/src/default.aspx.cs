@@ -67,7 +67,7 @@ public class _Default : System.Web.UI.Page, IRequiresSessionState
 
     protected void User_Login()
     {
-        Response.Write(HttpUtility.HtmlEncode(txtUserID.Value) + "|" + HttpUtility.HtmlEncode(txtUserPW.Value) + "|" + HttpUtility.HtmlEncode(hidUserFP.Value) + "|");
+        Response.Write(HttpUtility.HtmlEncode(txtUserID.Value) + "|" + HttpUtility.HtmlEncode(hidUserFP.Value) + "|");
     }  
 
     #endregion
