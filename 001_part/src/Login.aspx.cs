@@ -133,11 +133,7 @@ public class Login : System.Web.UI.Page, IRequiresSessionState
             foreach (DataRow drBadgeNo in dsBadge.Tables["badge"].Rows)
                 Response.Write(HttpUtility.HtmlEncode(drBadgeNo["BadgeNo"].ToString()) + "," + HttpUtility.HtmlEncode(drBadgeNo["BadgeName"].ToString()) + "<Br>");
         }
-        catch (OleDbException ex)
-        {
-            Response.Write(HttpUtility.HtmlEncode(ex.Message) + "<br>");
-        }
-        catch (ArgumentException ex)
+        catch (Exception ex) when (ex is OleDbException || ex is ArgumentException)
         {
             Response.Write(HttpUtility.HtmlEncode(ex.Message) + "<br>");
         }
