@@ -1,4 +1,4 @@
-<%@ Page Language="C#" CodeFile="~/002_part/src/DataConfig.aspx.cs" Inherits="DataConfig" %>
+<%@ Page Language="C#" CodeFile="DataConfig.aspx.cs" Inherits="DataConfig" %>
 <html>
 <head><title>Data Source</title></head>
 <body>

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" CodeFile="~/002_part/src/TestService.aspx.cs" Inherits="TestWebService" %>
+<%@ Page Language="C#" CodeFile="TestService.aspx.cs" Inherits="TestWebService" %>
 <html>
 <body><form runat="server"></form></body>
 </html>
