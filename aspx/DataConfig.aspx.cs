@@ -16,19 +16,18 @@ public partial class DataConfig : System.Web.UI.Page
         {
             txtDataSource.Text = @"c:\program files\rensabex worldwide\tcmsv2\";
            
-            string[] strTemp = ResourceData.ReadDataString("");
+            string[] arrData = ResourceData.ReadDataString("");
 
-            if (strTemp[0] != null)
+            if (arrData[0] != null)
             {
-                for (int i = 0; i < strTemp.Length; i++)
+                for (int i = 0; i < arrData.Length; i++)
                 {
-                    if (strTemp[i] == null) break;
-                    if (strTemp[i].StartsWith("connectionStrings")) continue;
-                    string str = strTemp[++i];
-                    string[] strings = str.Split('|');
-                    if (strings[0].Equals(DataName))
+                    if (arrData[i] == null) break;
+                    if (arrData[i].StartsWith("connectionStrings")) continue;
+                    string[] arrDBPath = arrData[++i].Split('|');
+                    if (arrDBPath[0].Equals(DataName))
                     {
-                        txtDataSource.Text = strings[2];
+                        txtDataSource.Text = arrDBPath[2];
 
                         if (File.Exists(txtDataSource.Text + "ft.exe"))
                         {

@@ -97,12 +97,12 @@ public class Login : System.Web.UI.Page, IRequiresSessionState
                 if (!arrData[i].StartsWith("connectionStrings"))
                 { 
                     // Read next line
-                    arrData[++i].ToString();
+                    ++i;
                     string[] arrDBPath = arrData[i].Split('|');
-                    if (arrDBPath[0].Equals(DataSource.ToString()))
+                    if (arrDBPath[0].Equals(DataSource))
                     {
-                        Provider = arrDBPath[1].ToString();
-                        DBPath = arrDBPath[2].ToString();
+                        Provider = arrDBPath[1];
+                        DBPath = arrDBPath[2];
                         
                         Response.Write(Provider + "|" + DBPath + "|<br>");
                     }
