@@ -101,7 +101,7 @@ public class Register : System.Web.UI.Page, IRequiresSessionState
         TempTCMSv2Service.TCMSv2Service tcms = new TempTCMSv2Service.TCMSv2Service();
         if (!PID.Equals(string.Empty))
         {
-            ((System.ComponentModel.Component)tcms).Dispose();
+            tcms.Dispose();
             string Application = "TCMSv2 Viewer";
             string HardDiskNo = string.Empty;
             string SerialNo = txtSerialNo.Text;
@@ -142,7 +142,7 @@ public class Register : System.Web.UI.Page, IRequiresSessionState
         catch
         {
         }
-        ((System.ComponentModel.Component)tcms).Dispose();
+        tcms.Dispose();
 
         btnRequest.Visible = false;
 
